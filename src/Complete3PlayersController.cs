@@ -193,11 +193,11 @@ public class Complete3PlayersController : MonoBehaviour
         else 
             player = GameObject.Find("Player2");
 
-        // A piece outside ±15 by ±30 is put back at (0, -22.5) and its velocity zeroed.
+        // A piece outside ±15 by ±30 is put back on its own side's spot and its velocity zeroed.
         if (Mathf.Abs(player.transform.position.x) > 15 || Mathf.Abs(player.transform.position.y) > 30)
         {
-            player.transform.position = new Vector3(0, -22.5f);
-            p1rb2d.velocity = new Vector3(0, 0);
+            player.transform.position = new Vector3(0, playerToPlay == 1 ? -22.5f : 22.5f);
+            player.GetComponent<Rigidbody2D>().velocity = new Vector3(0, 0);
         }
 
         Touch touch;

@@ -51,6 +51,15 @@ public class GameTests
     }
 
     [Fact]
+    public void PieceOutOfTheFieldGoesBackToItsOwnSpot()
+    {
+        Play("TwoPlayers", "click 240 600", "place Player2 40 0 5 5", "place Player1 0 0 3 3", "click 240 200");
+        Assert.Equal(new Vector2(0, 22.5f), (Vector2)GameObject.Find("Player2").transform.position);
+        Assert.Equal(new Vector2(0, -560 * 1.5f * 0.05f), Body("Player2").velocity);
+        Assert.NotEqual(Vector2.zero, Body("Player1").velocity);
+    }
+
+    [Fact]
     public void TapCountsTurnsAndHeldFingerDoesNotFireAgain()
     {
         int turn = Complete3PlayersController.turn, realTurn = Complete3PlayersController.realTurn;

@@ -206,8 +206,7 @@ namespace UnityEngine
 
     public class WaitForSeconds
     {
-        public readonly float seconds;
-        public WaitForSeconds(float seconds) => this.seconds = seconds;
+        public WaitForSeconds(float seconds) { }
     }
 
     public static class Application

@@ -41,12 +41,12 @@ public class Host
 
     void BuildTable()
     {
-        GameObject camera = Make("Main Camera", "MainCamera", 0, 0);
+        GameObject camera = Make("Main Camera", "MainCamera");
         camera.transform.position = new Vector3(0, 0, -10);
         camera.AddComponent<Camera>().orthographicSize = 25;
         camera.AddComponent<CompleteCameraController>();
 
-        GameObject ball = Make("Ball", "Ball", 0, 0);
+        GameObject ball = Make("Ball", "Ball");
         ball.AddComponent<Rigidbody2D>();
         BallController ballController = ball.AddComponent<BallController>();
         ballController.scoreText = MakeText("Ball.scoreText");
@@ -69,7 +69,7 @@ public class Host
         Make("NetUp", "NetUp", 0, 25).AddComponent<Collider2D>();
         Make("NetDown", "NetDown", 0, -25).AddComponent<Collider2D>();
         foreach (string sound in new[] { "Goal", "Kick", "Bounce" })
-            Make(sound, sound, 0, 0).AddComponent<AudioSource>();
+            Make(sound, sound).AddComponent<AudioSource>();
         for (int i = 1; i <= 12; i++)
             Make("PickUp" + i, "PickUp", i - 6.5f, 10).AddComponent<Collider2D>();
     }

@@ -26,9 +26,9 @@ public class CompleteCameraController : MonoBehaviour
         float height_world = camera.orthographicSize;
 
         GameObject goal2 = GameObject.Find("Flag2");
-        goal2.transform.position.Set(height_world*0.55f, height_world*1.05f, 30.5f);
+        goal2.transform.position = new Vector3(height_world*0.55f, height_world*1.05f, 30.5f);
         GameObject goal1 = GameObject.Find("Flag1");
-        goal1.transform.position.Set(height_world*0.55f, -height_world*1.05f, 30.5f);
+        goal1.transform.position = new Vector3(height_world*0.55f, -height_world*1.05f, 30.5f);
     }
 
     // LateUpdate is called after Update each frame

@@ -148,6 +148,8 @@ public class GameTests
     public void CameraFollowsTheBallWithinLimits()
     {
         Assert.Contains("camera at (6.50, 7.50, -10.00)", Play("TwoPlayers", "place Ball 20 10").Run("frames 1"));
+        Assert.Equal(new Vector3(25 * 0.55f, 25 * 1.05f, 30.5f), GameObject.Find("Flag2").transform.position);
+        Assert.Equal(new Vector3(25 * 0.55f, -25 * 1.05f, 30.5f), GameObject.Find("Flag1").transform.position);
     }
 
     [Fact]

@@ -45,6 +45,9 @@ public class BallController : MonoBehaviour
 
     void OnTriggerEnter2D(Collider2D other)
     {
+        // Only the nets are goals; other triggers, such as pick-ups, are passed over.
+        if (!other.CompareTag("NetUp") && !other.CompareTag("NetDown"))
+            return;
         PlaySound("Goal");
         goalText.text = "G O A L !!!";
 

@@ -113,7 +113,9 @@ public class GameTests
     [Fact]
     public void GoalsScoreAndFiveUpWins()
     {
-        string state = Play("TwoPlayers", "place Ball 0 24").Run("trigger Ball NetDown");
+        Assert.Contains("sounds: ;", Play("TwoPlayers", "place Ball 0 24").Run("trigger Ball PickUp1"));
+        Assert.Equal(new Vector2(0, 24), (Vector2)GameObject.Find("Ball").transform.position);
+        string state = host.Run("trigger Ball NetDown");
         Assert.Contains("Ball.goalText: G O A L !!!", state);
         Assert.Contains("sounds: Goal", state);
         Assert.True(Mathf.Abs(GameObject.Find("Ball").transform.position.y) <= 3);

@@ -18,6 +18,7 @@ public class MainMenu : MonoBehaviour {
         if (sceneName.Equals("Exit"))
         {
             Application.Quit();
+            return;
         }
 
         // NumPlayers is read by the game scene in Start. A value of 1 there means the computer

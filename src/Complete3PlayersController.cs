@@ -123,6 +123,8 @@ public class Complete3PlayersController : MonoBehaviour
             "\nBlspd: " + Mathf.Abs(ballVel.x).ToString() + 
             "\nspdDer: " + ballVelDeriv.ToString() +
             "\ncompAng: " + angleCompGoal.ToString();
+        // The win message, once reached, stays in place of the read-out.
+        SetCountText();
 
         // The aim point leads the ball by its velocity scaled by distance/50 and sits 1.5 above it
         // in y. The x shift grows toward the far end: a ball at (10, 0) adds 10/5*25/50 = 1. It is

@@ -143,6 +143,12 @@ public class Host
             case "tap" when numbers.Length == 2 && !numbers.Contains(float.NaN):
                 Input.touchSupported = true;
                 Input.touch = new Touch { position = new Vector2(numbers[0], numbers[1]), phase = TouchPhase.Began };
+                Input.touchCount = 1;
+                Frame();
+                break;
+            case "lift" when words.Length == 1:
+                Input.touchSupported = true;
+                Input.touchCount = 0;
                 Frame();
                 break;
             case "key" when words.Length == 2 && Enum.TryParse(words[1], out KeyCode key):

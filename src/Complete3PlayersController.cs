@@ -205,6 +205,9 @@ public class Complete3PlayersController : MonoBehaviour
         Touch touch;
         Vector2 touchPosS = Vector2.zero;
         if (Input.touchSupported) {
+            // No finger on the screen: there is no touch to read.
+            if (Input.touchCount == 0)
+                return;
             touch = Input.GetTouch(0);
             touchPosS = touch.position;
             // A touch at the same position as the last accepted one is ignored, so a held finger

@@ -190,6 +190,7 @@ namespace UnityEngine
     {
         public static bool touchSupported;
         public static Touch touch;
+        public static int touchCount;
         public static Vector3 mousePosition;
         public static Vector3 acceleration;
         public static readonly HashSet<KeyCode> keysDown = new HashSet<KeyCode>();
@@ -197,7 +198,8 @@ namespace UnityEngine
 
         public static bool GetKeyDown(KeyCode key) => keysDown.Contains(key);
         public static bool GetButtonDown(string buttonName) => buttonsDown.Contains(buttonName);
-        public static Touch GetTouch(int index) => touch;
+        // As in the engine, asking for a finger that is not on the screen fails.
+        public static Touch GetTouch(int index) => index < touchCount ? touch : throw new ArgumentOutOfRangeException(nameof(index));
         // No stick or keys move an axis on this host.
         public static float GetAxis(string axisName) => 0;
     }

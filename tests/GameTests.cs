@@ -72,6 +72,9 @@ public class GameTests
         Assert.Equal(turn + 2, Complete3PlayersController.turn);
         Assert.Equal(realTurn + 1, Complete3PlayersController.realTurn);
         Assert.NotEqual(Vector2.zero, Body("Player2").velocity);
+        host.Run("lift");
+        host.Run("tap 240 600");
+        Assert.Equal(turn + 3, Complete3PlayersController.turn);
     }
 
     [Fact]

@@ -107,7 +107,7 @@ public class Complete3PlayersController : MonoBehaviour
         angleGoal = Vector3.Angle(playerToBall, playerToGoal);
         angleCompGoal = Vector3.Angle(playerToBall, playerToCompGoal);
 
-        ballVel = (Vector3)ballRb2d.velocity;
+        ballVel = ballRb2d.velocity;
         ballSpeed = ballVel.magnitude;
         // These differences are per frame, so they scale with frame rate. On the first frame
         // prevAngleGoal is 0, so the derivative equals the whole angle.
@@ -212,7 +212,7 @@ public class Complete3PlayersController : MonoBehaviour
             touchPosS = touch.position;
             // A touch at the same position as the last accepted one is ignored, so a held finger
             // does not fire again each frame.
-            if (prevPos == (Vector2)touchPosS)
+            if (prevPos == touchPosS)
                 return;
             prevPos = touchPosS;
             if (touch.phase == TouchPhase.Began) {
@@ -229,7 +229,7 @@ public class Complete3PlayersController : MonoBehaviour
             if (Input.GetButtonDown("Fire1") || Input.GetButtonDown("Fire2") ||
                 Input.GetButtonDown("Fire3") || Input.GetButtonDown("Jump")) {
                 touchPosS = Input.mousePosition;
-                if (prevPos == (Vector2)touchPosS)
+                if (prevPos == touchPosS)
                     return;
                 prevPos = touchPosS;
             } else {
@@ -331,7 +331,7 @@ public class Complete3PlayersController : MonoBehaviour
         float rand = Random.Range(1, 5);
 
         yield return new WaitForSeconds(rand);
-        Vector3 vel = (Vector3)ballRb2d.velocity;
+        Vector3 vel = ballRb2d.velocity;
         Vector2 worldPos = ball.transform.position + vel/2;
         Vector2 screenPos = Camera.main.WorldToScreenPoint(worldPos);
         PlayerMove(screenPos);
@@ -351,7 +351,7 @@ public class Complete3PlayersController : MonoBehaviour
         Vector3 playerToGoal = player.transform.position - goalPos;
         float angle = Vector3.Angle(playerToBall, playerToGoal);
         
-        Vector3 vel = (Vector3)ballRb2d.velocity;
+        Vector3 vel = ballRb2d.velocity;
         if ((angle < 30 && angle > -30) 
             || vel.magnitude < 0.1f)
         {
@@ -368,7 +368,7 @@ public class Complete3PlayersController : MonoBehaviour
 
     private void ComputerMove3()
     {
-        ballVel = (Vector3)ballRb2d.velocity;
+        ballVel = ballRb2d.velocity;
 
         if (PlayerPrefs.GetInt("Hit") == 0 || playerToPlay != 2)
             return;

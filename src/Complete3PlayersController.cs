@@ -96,8 +96,6 @@ public class Complete3PlayersController : MonoBehaviour
         speed = 20;
         moveHorizontal = Input.GetAxis("Horizontal");
         moveVertical = Input.GetAxis("Vertical");
-        Vector3 goalPos = new Vector3(0, -25, 0);
-        Vector3 compGoalPos = new Vector3(0, 25, 0);
 
         GameObject comp = GameObject.Find("Player2");
         Vector3 compPos = comp.transform.position;
@@ -346,7 +344,6 @@ public class Complete3PlayersController : MonoBehaviour
 
         float rand = Random.Range(1, 5);
 
-        Vector3 goalPos = new Vector3(0, -25, 0);
         Vector3 playerToBall = player.transform.position - ball.transform.position;
         Vector3 playerToGoal = player.transform.position - goalPos;
         float angle = Vector3.Angle(playerToBall, playerToGoal);

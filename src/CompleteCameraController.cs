@@ -25,10 +25,10 @@ public class CompleteCameraController : MonoBehaviour
         Camera camera = Camera.main;
         float height_world = camera.orthographicSize;
 
-        GameObject goal2 = GameObject.Find("Flag2");
-        goal2.transform.position = new Vector3(height_world*0.55f, height_world*1.05f, 30.5f);
-        GameObject goal1 = GameObject.Find("Flag1");
-        goal1.transform.position = new Vector3(height_world*0.55f, -height_world*1.05f, 30.5f);
+        GameObject flag2 = GameObject.Find("Flag2");
+        flag2.transform.position = new Vector3(height_world*0.55f, height_world*1.05f, 30.5f);
+        GameObject flag1 = GameObject.Find("Flag1");
+        flag1.transform.position = new Vector3(height_world*0.55f, -height_world*1.05f, 30.5f);
     }
 
     // LateUpdate is called after Update each frame

@@ -255,10 +255,10 @@ public class Complete3PlayersController : MonoBehaviour
         // Shows the ring again on the piece that moved last. Missing objects are skipped.
         try
         {
-            GameObject gameObject = GameObject.Find(lastMovedTag);
-            if (gameObject != null)
+            GameObject lastMoved = GameObject.Find(lastMovedTag);
+            if (lastMoved != null)
             {
-                GameObject ring = gameObject.transform.FindChild("ring").gameObject;
+                GameObject ring = lastMoved.transform.FindChild("ring").gameObject;
                 ring.SetActive(true);
             }
         }
@@ -467,8 +467,8 @@ public class Complete3PlayersController : MonoBehaviour
         bool hits = PlayerPrefs.GetInt("Hit") == 1;
         
         // Hides the ring on the current piece first, so only the piece to play shows one.
-        GameObject gameObject = player.transform.FindChild("ring").gameObject;
-        gameObject.SetActive(false);
+        GameObject ring = player.transform.FindChild("ring").gameObject;
+        ring.SetActive(false);
 
         // The flag on the side to play is shown and the other flag is hidden.
         if (playerToPlay == 1)
@@ -492,8 +492,8 @@ public class Complete3PlayersController : MonoBehaviour
             sprite.enabled = true;
         }
 
-        gameObject = player.transform.FindChild("ring").gameObject;
-        gameObject.SetActive(true);
+        ring = player.transform.FindChild("ring").gameObject;
+        ring.SetActive(true);
     }
 
     private void switchPlayer()

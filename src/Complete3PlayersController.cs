@@ -283,14 +283,14 @@ public class Complete3PlayersController : MonoBehaviour
 
         Rigidbody2D rb2d = player.GetComponent<Rigidbody2D>();
 
-        Vector3 centralGoalPosW = player.transform.position;
+        Vector3 playerPosW = player.transform.position;
         int height = Screen.height / 2;
         int width = Screen.width / 2;
         Vector3[] positions = new Vector3[2];
-        positions[0] = centralGoalPosW;
+        positions[0] = playerPosW;
         // The flick uses screen space: the piece is projected to pixels and compared with the
         // touch.
-        Vector2 centralGoalPosS = Camera.main.WorldToScreenPoint(centralGoalPosW);
+        Vector2 playerPosS = Camera.main.WorldToScreenPoint(playerPosW);
         Vector3 touchPosW = Camera.main.ScreenToWorldPoint(touchPosS);        
         newLine = player.GetComponent<LineRenderer>();
         newLine.SetWidth(0.1f, 0.3f);
@@ -302,8 +302,8 @@ public class Complete3PlayersController : MonoBehaviour
 
         float sens = 1.5f;
         // The velocity is pixel offset * 1.5 * 0.05, so 200 px to the right gives 15 units/s.
-        moveHorizontal = (touchPosS.x - centralGoalPosS.x) * sens;
-        moveVertical = (touchPosS.y - centralGoalPosS.y) * sens;
+        moveHorizontal = (touchPosS.x - playerPosS.x) * sens;
+        moveVertical = (touchPosS.y - playerPosS.y) * sens;
         float speed = 0.05f;
         float SPEED_LIMIT = 0.5f;
         Vector2 move = new Vector2(moveHorizontal, moveVertical);

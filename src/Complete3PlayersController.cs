@@ -58,7 +58,6 @@ public class Complete3PlayersController : MonoBehaviour
         newLine = GetComponent<LineRenderer>();
         newLine.SetWidth(0.05f, 0.2f);
         newLine.sortingLayerName = "Top";
-        SpriteRenderer sr = GetComponent<SpriteRenderer>();
         count = 0;
         // Starting as Player2 lets the first one-player touch through, since that path only moves
         // Player1 after Player2 moved last.
@@ -168,7 +167,6 @@ public class Complete3PlayersController : MonoBehaviour
         // neutral version
         float xAxis = Input.acceleration.x;
         float yAxis = Input.acceleration.y;
-        Vector2 movement = new Vector2(xAxis, yAxis);
         p1rb2d.velocity = new Vector2(xAxis, yAxis) * speed;
     }
 
@@ -284,8 +282,6 @@ public class Complete3PlayersController : MonoBehaviour
         Rigidbody2D rb2d = player.GetComponent<Rigidbody2D>();
 
         Vector3 playerPosW = player.transform.position;
-        int height = Screen.height / 2;
-        int width = Screen.width / 2;
         Vector3[] positions = new Vector3[2];
         positions[0] = playerPosW;
         // The flick uses screen space: the piece is projected to pixels and compared with the
@@ -305,8 +301,6 @@ public class Complete3PlayersController : MonoBehaviour
         moveHorizontal = (touchPosS.x - playerPosS.x) * sens;
         moveVertical = (touchPosS.y - playerPosS.y) * sens;
         float speed = 0.05f;
-        float SPEED_LIMIT = 0.5f;
-        Vector2 move = new Vector2(moveHorizontal, moveVertical);
         if (rb2d != null)
         {
             rb2d.velocity = new Vector2(moveHorizontal, moveVertical) * speed;
@@ -454,8 +448,6 @@ public class Complete3PlayersController : MonoBehaviour
     // not used yes
     Quaternion slowDown(Quaternion rotation, float factor)
     {
-        float slowW = rotation.x * factor;
-        float slowH = rotation.y * factor;
         float slowZ = rotation.z * factor;
         return Quaternion.Euler(slowZ, 0f, 0f);
     }
@@ -464,7 +456,6 @@ public class Complete3PlayersController : MonoBehaviour
     {
         playerToPlay = id;
         GameObject flag;
-        bool hits = PlayerPrefs.GetInt("Hit") == 1;
         
         // Hides the ring on the current piece first, so only the piece to play shows one.
         GameObject ring = player.transform.FindChild("ring").gameObject;

@@ -21,7 +21,6 @@ public class CompleteCameraController : MonoBehaviour
         offset = transform.position - ball.transform.position;
         height = Screen.height/2;
         width = Screen.width/2;
-        Vector2 sizeWorld = new Vector2(300, 500);
         Camera camera = Camera.main;
         float height_world = camera.orthographicSize;
 
